@@ -1,0 +1,181 @@
+using System.Collections.Generic;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
+
+using Microsoft.Xna.Framework.Content;
+using Microsoft.Xna.Framework.GamerServices;
+using Microsoft.Xna.Framework.Input;
+using Microsoft.Xna.Framework.Storage;
+
+namespace SquadHero
+{
+	/// <summary>
+	/// Polls gamepad and keyboard every update and forwards each as a separate list of button
+	/// codes, so the message manager sees two calls per frame.
+	/// </summary>
+	public class InputManager : GameComponent
+	{
+		ApplicationLayer main;
+		MessageManager msg_manager;
+
+        GamePadState padState;
+
+		public InputManager(ApplicationLayer game)
+			: base(game)
+		{
+			main = game;
+
+			msg_manager = main.msg_manager;
+		}
+
+		public override void Initialize()
+		{
+			base.Initialize();
+		}
+
+		public void CheckGamePad(GameTime gameTime)
+		{
+			// Only player one's pad is read; other controllers are ignored.
+			padState = GamePad.GetState(PlayerIndex.One);
+
+			if (padState.IsConnected)
+			{
+				// Codes are shared with the keyboard mapping: 0-3 fire colours, 4 shoulder, 5/6
+				// lane up/down, 9 start, 10 back. Codes 7 and 8 are never produced here.
+				System.Collections.Generic.List<int> button_history = new System.Collections.Generic.List<int>();
+				// Always passed empty; no input here pushes onto it.
+				System.Collections.Generic.Stack<float> special_button_history = new System.Collections.Generic.Stack<float>();
+
+				if (padState.Buttons.A == ButtonState.Pressed)
+				{
+					button_history.Add(0);
+				}
+
+				if (padState.Buttons.B == ButtonState.Pressed)
+				{
+					button_history.Add(1);
+				}
+
+				if (padState.Buttons.Y == ButtonState.Pressed)
+				{
+					button_history.Add(2);
+				}
+
+				if (padState.Buttons.X == ButtonState.Pressed)
+				{
+					button_history.Add(3);
+				}
+
+				if (padState.Buttons.LeftShoulder == ButtonState.Pressed)
+				{
+					button_history.Add(4);
+				}
+
+				if (padState.DPad.Up == ButtonState.Pressed)
+				{
+					button_history.Add(5);
+				}
+
+				if (padState.DPad.Down == ButtonState.Pressed)
+				{
+					button_history.Add(6);
+				}
+
+				if (padState.Buttons.Start == ButtonState.Pressed)
+				{
+					button_history.Add(9);
+				}
+
+				if (padState.Buttons.Back == ButtonState.Pressed)
+				{
+					button_history.Add(10);
+				}
+
+				// Sent only when a pad is connected, so a disconnected pad sends no message at all
+				// that frame.
+				msg_manager.AcceptMessage(button_history, special_button_history);
+			}
+		}
+
+		public void CheckKeyState(GameTime gameTime)
+		{
+			   KeyboardState keyState = Keyboard.GetState();
+			   Keys[] pressedKeys;
+			   pressedKeys = keyState.GetPressedKeys();
+			   // Several held keys give several codes in one list, in the order GetPressedKeys
+			   // returns them.
+			   System.Collections.Generic.List<int> button_history = new System.Collections.Generic.List<int>();
+			   System.Collections.Generic.Stack<float> special_button_history = new System.Collections.Generic.Stack<float>();
+			   foreach (Keys key in pressedKeys)
+			   {
+					if (key == Keys.A) 
+					{
+						button_history.Add(0);
+					}
+
+					if (key == Keys.S)
+					{
+						button_history.Add(1);
+					}
+
+					if (key == Keys.D)
+					{
+						button_history.Add(2);
+					}
+
+					if (key == Keys.F)
+					{
+						button_history.Add(3);
+					}
+
+					if (key == Keys.G)
+					{
+						button_history.Add(4);
+					}
+
+					if (key == Keys.Up)
+					{
+						button_history.Add(5);
+					}
+
+					if (key == Keys.Down)
+					{
+						button_history.Add(6);
+					}
+
+					if (key == Keys.Enter)
+					{
+						button_history.Add(9);
+					}
+
+					if (key == Keys.Escape)
+					{
+						button_history.Add(10);
+					}
+			   }
+
+			   // Sent every frame even when no key is held, so the receiver gets an empty list
+			   // then.
+			   msg_manager.AcceptMessage(button_history, special_button_history);
+		}
+
+		
+		public override void Update(GameTime gameTime)
+		{
+			// Gamepad goes first, so its list reaches the message manager before the keyboard list
+			// in the same frame.
+			CheckGamePad(gameTime);
+			CheckKeyState(gameTime);
+
+			base.Update(gameTime);
+		}
+
+		//--- Checks gampad capabilities
+		protected bool IsGamePadGuitarController(PlayerIndex index)
+		{
+			GamePadCapabilities caps = GamePad.GetCapabilities(index);
+
+			return (caps.GamePadType == GamePadType.Guitar || caps.GamePadType == GamePadType.AlternateGuitar);
+		} 
+	}
+}

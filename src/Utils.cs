@@ -1,0 +1,40 @@
+using Microsoft.Xna.Framework;
+
+namespace SquadHero
+{
+	public static class Utils
+	{
+		//Maps type value from color to integers
+		//0 : Green
+		//1 : Red
+		//2 : Yellow
+		//3 : Blue
+		//4 : Orange
+		public static Color typeToColor(int type)
+		{
+			// Types outside 0-4 fall back to white.
+			Color returnValue = Color.White;
+			if (type == 0)
+			{
+				returnValue = new Color(51, 153, 102);
+			}
+			else if (type == 1)
+			{
+				returnValue = new Color(240, 73, 65);
+			}
+			else if (type == 2)
+			{
+				returnValue = new Color(241, 239, 145);
+			}
+			else if (type == 3)
+			{
+				returnValue = new Color(0, 120, 180);
+			}
+			else if (type == 4)
+			{
+				returnValue = new Color(255, 153, 102);
+			}
+			return returnValue;
+		}
+	}
+}
