@@ -636,6 +636,7 @@ namespace SquadHero
                     MovePlayerBullets();
                     MoveBackground();
                     MoveEnemies();
+                    EnemyBoundsHandler();
                     squad.Lerp(storedGameTime);
 
                     runDelay += gameTime.ElapsedGameTime.TotalMilliseconds;

@@ -4,6 +4,20 @@ namespace SquadHero
 {
 	public static class Utils
 	{
+		//Button codes sent by InputManager, taken from the controller enum
+		public const int Green = (int)controller.green;
+		public const int Red = (int)controller.red;
+		public const int Yellow = (int)controller.yellow;
+		public const int Blue = (int)controller.blue;
+		public const int Orange = (int)controller.orange;
+		public const int Up = (int)controller.strumup;
+		public const int Down = (int)controller.strumdown;
+		public const int Start = (int)controller.start;
+		public const int Back = (int)controller.back;
+
+		//Indexes of the six power-up widgets, in the order of HUDRenderer's widgetTextures
+		public enum WidgetEnum { RadiusColor, Radius, ColumnColor, Column, RowColor, Row, LENGTH }
+
 		//Maps type value from color to integers
 		//0 : Green
 		//1 : Red
