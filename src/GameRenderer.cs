@@ -5,7 +5,6 @@ using System.Linq;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
-using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
@@ -129,7 +128,9 @@ namespace SquadHero {
 
         public override void Draw(GameTime gameTime) {
             // Display depending on State
-            main.sprite_batch.Begin(SpriteSortMode.BackToFront, BlendState.AlphaBlend);
+            // Deferred keeps the call order (background first); every sprite has depth 0, and a
+            // depth sort does not keep the order of equal depths, so the background hid the rest.
+            main.sprite_batch.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend);
 
             // These casts throw if the logic layer exposes these collections as anything other
             // than a List.
