@@ -823,11 +823,10 @@ namespace SquadHero
         /// <returns></returns>
         private Texture2D[] AnimationLoader(int images, string path)
         {
-            // With the loop starting at 1 and stopping before images, files 01 through images-1
-            // fill slots 0 through images-2, and the last slot stays null. For example, 9 loads
-            // GrayShip001 to GrayShip008 into slots 0 to 7.
+            // Files 01 through images fill slots 0 through images-1. For example, 9 loads
+            // GrayShip001 to GrayShip009 into slots 0 to 8.
             Texture2D[] temp = new Texture2D[images];
-            for (int i = 1; i < images; i++)
+            for (int i = 1; i <= images; i++)
             {
                 //the hopefully functional C# alternative to using stringstream for to_str method......
                 string new_path = i.ToString("D2");

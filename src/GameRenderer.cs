@@ -22,8 +22,8 @@ namespace SquadHero {
         private Squad squad; // From main.logic.squad
         private List<Bullet> player_bullets; // From main.logic.player_bullets
         /// <summary>
-        /// Shared frame index for every player ship, kept in 0..7 so it can index the eight-frame
-        /// ship arrays.
+        /// Shared frame index for every player ship, kept in 0..7, so it cycles through the first
+        /// eight frames of the ship arrays.
         /// </summary>
         private int player_animation = 0;
         /// <summary>
@@ -223,6 +223,10 @@ namespace SquadHero {
                 foreach (Player p in squad.formation) {
                     DrawPlayer(p);
                 }
+                // One step per tick for the whole squad, and none while paused.
+                if (timer == 0 && main.logic.gameState == 2) {
+                    player_animation = (player_animation >= 7) ? 0 : player_animation + 1;
+                }
             }  
         }
 
@@ -250,12 +254,6 @@ namespace SquadHero {
                 main.sprite_batch.Draw(lane_tex, bottom_lane, color);
 
                 main.sprite_batch.Draw(tex, p.posn, new Color(200, 200, 200));
-
-                // This runs once per player, so with several players the shared frame moves
-                // forward several steps on the same tick.
-                if (timer == 0) {
-                    player_animation = (player_animation >= 7) ? 0 : player_animation + 1;
-                }
             }
         }
 
@@ -322,7 +320,7 @@ namespace SquadHero {
 
                         Texture2D enTex = enemyTypeToTexture(en.type, en.anim_spot);
 
-                        if (timer == 0) {
+                        if (timer == 0 && main.logic.gameState == 2) {
                             en.anim_spot++;
                         }
 

@@ -169,10 +169,15 @@ namespace SquadHero
 
             enemy_director = new EnemyDirector(msg_manager, screenW, enemy2D, randomizer, LANE_COUNT);
 
-            // Stops the previous instance so music does not layer on repeated restarts.
+            // Stops and releases the previous instance so music does not layer, and instances do
+            // not pile up, on repeated restarts.
             if (background_music != null && background_music.State == SoundState.Playing)
             {
                 background_music.Stop();
+            }
+            if (background_music != null)
+            {
+                background_music.Dispose();
             }
             background_music = main.background_music.CreateInstance();
             background_music.IsLooped = true;
@@ -495,7 +500,8 @@ namespace SquadHero
                         if (isInSameLane)
                         {
                             // TakeHit result 0 raises the multiplier by one and 2 resets it; any
-                            // other result leaves it unchanged. The bullet is always consumed.
+                            // other result leaves it unchanged. The bullet is always consumed by
+                            // the first enemy it hits, and the next bullet takes its index.
                             result = s.TakeHit(b, 50);
                             switch (result)
                             {
@@ -507,6 +513,8 @@ namespace SquadHero
                                     break;
                             }
                             bullets.Remove(b);
+                            i--;
+                            break;
                         }
                     }
 
@@ -538,11 +546,11 @@ namespace SquadHero
         private void RemoveDeadEnemies()
         {
             int i = 0; // cannot use foreach because we remove more than one item per pass
-            for (int k = 0; k < enemies.Count; k++)
+            for (int k = 0; i < enemies.Count; k++)
             {
 
                 // Reads with index i, not k, because removals shift later enemies down; i only
-                // advances past survivors.
+                // advances past survivors, and the pass ends when i has passed the last one.
                 Enemy s = enemies[i];
 
                 if (s.health <= 0)

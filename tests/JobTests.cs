@@ -19,6 +19,9 @@ namespace SquadHero.Tests
             SoundEffectInstance music = play.Field<SoundEffectInstance>("background_music");
             Assert.True(music.IsLooped);
             Assert.Equal(SoundState.Playing, music.State);
+            // Every animation slot holds a loaded frame.
+            Assert.All(new[] { play.game.ship2D, play.game.greenenemy2D, play.game.explosion2D, play.game.radial2D },
+                frames => Assert.DoesNotContain(null, frames));
 
             play.Tick(4990);
             Assert.Equal(0, play.logic.gameState);
@@ -141,6 +144,17 @@ namespace SquadHero.Tests
             play.TickUntil(() => play.bullets.Count == 0);
             Assert.Empty(yellow.shields);
             Assert.Contains(yellow, play.enemies);
+
+            // A bullet stops at the first of two overlapping enemies, and the bullet after it is
+            // still checked in the same frame.
+            play.enemies.Remove(yellow);
+            play.AddEnemy(3, 975, 3);
+            Enemy overlapping = play.AddEnemy(3, 975, 3);
+            play.AddEnemy(4, 975 + play.Ship(4).posn.X - play.Ship(3).posn.X, 4);
+            play.Tick(200);
+            play.Send(Utils.Blue, Utils.Orange);
+            play.TickUntil(() => play.enemies.Count < 3);
+            Assert.Equal(new[] { overlapping }, play.enemies);
         }
 
         [Fact]
