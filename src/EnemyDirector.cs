@@ -311,7 +311,7 @@ namespace SquadHero
 		public double CalcSpawnInterval(double basespawn, int killed)
 		{
 			// Each kill shortens the interval by 2 per lane, e.g. 4 lanes and 10 kills cut 80.
-			double retValue = basespawn - ((double)laneCount * 2 * (double)killed);
+			double retValue = basespawn - (laneCount * 2 * killed);
 			// Anything at or below 300 is floored to 250, so results between 250 and 300 never
 			// occur.
 			if (retValue <= 300)

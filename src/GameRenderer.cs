@@ -132,16 +132,14 @@ namespace SquadHero {
             // depth sort does not keep the order of equal depths, so the background hid the rest.
             main.sprite_batch.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend);
 
-            // These casts throw if the logic layer exposes these collections as anything other
-            // than a List.
-            List<SquadHero.Explosion> enExplosions = (List<SquadHero.Explosion>)main.logic.explosions;
-            List<SquadHero.Explosion> enRadialExplosions = (List<SquadHero.Explosion>)main.logic.radialExplosions;
-            List<SquadHero.Lightning> Lights = (List<SquadHero.Lightning>)main.logic.lightningCols;
-            List<SquadHero.Lightning> Rows = (List<SquadHero.Lightning>)main.logic.lightningRows;
+            List<Explosion> enExplosions = main.logic.explosions;
+            List<Explosion> enRadialExplosions = main.logic.radialExplosions;
+            List<Lightning> Lights = main.logic.lightningCols;
+            List<Lightning> Rows = main.logic.lightningRows;
 
             // The cases below rely on the order of the state enum: 0 splash, 1 menu, 2 play, 3
             // pause, 4 end.
-            int gameState = (int) main.logic.gameState;
+            int gameState = main.logic.gameState;
 
             // State.Splash or State.Menu: background only
             switch (gameState) {

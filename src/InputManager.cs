@@ -40,9 +40,9 @@ namespace SquadHero
 			{
 				// Codes are shared with the keyboard mapping: 0-3 fire colours, 4 shoulder, 5/6
 				// lane up/down, 9 start, 10 back. Codes 7 and 8 are never produced here.
-				System.Collections.Generic.List<int> button_history = new System.Collections.Generic.List<int>();
+				List<int> button_history = new List<int>();
 				// Always passed empty; no input here pushes onto it.
-				System.Collections.Generic.Stack<float> special_button_history = new System.Collections.Generic.Stack<float>();
+				Stack<float> special_button_history = new Stack<float>();
 
 				if (padState.Buttons.A == ButtonState.Pressed)
 				{
@@ -102,8 +102,8 @@ namespace SquadHero
 			   pressedKeys = keyState.GetPressedKeys();
 			   // Several held keys give several codes in one list, in the order GetPressedKeys
 			   // returns them.
-			   System.Collections.Generic.List<int> button_history = new System.Collections.Generic.List<int>();
-			   System.Collections.Generic.Stack<float> special_button_history = new System.Collections.Generic.Stack<float>();
+			   List<int> button_history = new List<int>();
+			   Stack<float> special_button_history = new Stack<float>();
 			   foreach (Keys key in pressedKeys)
 			   {
 					if (key == Keys.A) 

@@ -146,18 +146,18 @@ namespace SquadHero
 
             // initialize player timers
             foreach (Player p in squad.formation) {
-                if (lastFireTimes.ContainsKey((int)p.type))
+                if (lastFireTimes.ContainsKey(p.type))
                 {
-                    lastFireTimes[(int)p.type] = 0;
+                    lastFireTimes[p.type] = 0;
                 }
                 else
                 {
-                    lastFireTimes.Add((int)p.type, 0);
+                    lastFireTimes.Add(p.type, 0);
                 }
             }
 
             // widget posns
-            for (int i = 0; i < (int)(Utils.WidgetEnum.LENGTH); i++)
+            for (int i = 0; i < (int)Utils.WidgetEnum.LENGTH; i++)
             {
                 widgetPosns[i] = new Vector2(50 + 110*i, screenH - 120);
             }
@@ -205,27 +205,27 @@ namespace SquadHero
                 {
                     case 2: // run
 
-                        if (msg == (int)Utils.Yellow)
+                        if (msg == Utils.Yellow)
                         {
                             firedPlayers.Add(msg);
                         }
-                        else if (msg == (int)Utils.Green)
+                        else if (msg == Utils.Green)
                         {
                             firedPlayers.Add(msg);
                         }
-                        else if (msg == (int)Utils.Red)
+                        else if (msg == Utils.Red)
                         {
                             firedPlayers.Add(msg);
                         }
-                        else if (msg == (int)Utils.Blue)
+                        else if (msg == Utils.Blue)
                         {
                             firedPlayers.Add(msg);
                         }
-                        else if (msg == (int)Utils.Orange)
+                        else if (msg == Utils.Orange)
                         {
                             firedPlayers.Add(msg);
                         }
-                        else if (msg == (int)Utils.Up)
+                        else if (msg == Utils.Up)
                         {
                             if (storedGameTime >= lastMoveTime + MOVE_DELAY)
                             {
@@ -236,7 +236,7 @@ namespace SquadHero
                                 lastMoveTime = storedGameTime;
                             }
                         }
-                        else if (msg == (int)Utils.Down)
+                        else if (msg == Utils.Down)
                         {
                             if (storedGameTime >= lastMoveTime + MOVE_DELAY)
                             {
@@ -255,7 +255,7 @@ namespace SquadHero
 
                 // state-dependent widget or button activation
 
-                if (msg == (int)Utils.Start)
+                if (msg == Utils.Start)
                 {
                     if (storedGameTime >= lastPauseTime + PAUSE_DELAY)
                     {
@@ -283,7 +283,7 @@ namespace SquadHero
                 {
                     // Orange restarts only from pause; in the run state the same message is a fire
                     // command.
-                    if ((msg == (int)Utils.Orange))
+                    if (msg == Utils.Orange)
                     {
                         background_music.Stop();
                         Initialize(LANE_COUNT);
@@ -293,19 +293,19 @@ namespace SquadHero
                 else if (gameState == 1)
                 {
                     // Menu choice of difficulty: Green gives 2 lanes, Red 3, Yellow 5.
-                    if (msg == (int)Utils.Green)
+                    if (msg == Utils.Green)
                     {
                         LANE_COUNT = 2;
                         Initialize();
                         gameState = 2;
                     }
-                    if (msg == (int)Utils.Red)
+                    if (msg == Utils.Red)
                     {
                         LANE_COUNT = 3;
                         Initialize();
                         gameState = 2;
                     }
-                    if (msg == (int)Utils.Yellow)
+                    if (msg == Utils.Yellow)
                     {
                         LANE_COUNT = 5;
                         Initialize();
@@ -313,7 +313,7 @@ namespace SquadHero
                     }
                 }
 
-                if (msg == (int)Utils.Back)
+                if (msg == Utils.Back)
                 {
                     if (storedGameTime >= lastPauseTime + PAUSE_DELAY)
                     {

@@ -198,7 +198,7 @@ namespace SquadHero
 			// destination.
 			if (this.traveling)
 			{
-				Move(MathHelper.Lerp((float)origin.X, (float)destination.X, ratio), MathHelper.Lerp((float)origin.Y, (float)destination.Y, ratio));
+				Move(MathHelper.Lerp(origin.X, destination.X, ratio), MathHelper.Lerp(origin.Y, destination.Y, ratio));
 			}
 		}
 
