@@ -137,22 +137,20 @@ namespace SquadHero {
             List<Lightning> Lights = main.logic.lightningCols;
             List<Lightning> Rows = main.logic.lightningRows;
 
-            // The cases below rely on the order of the state enum: 0 splash, 1 menu, 2 play, 3
-            // pause, 4 end.
             int gameState = main.logic.gameState;
 
             // State.Splash or State.Menu: background only
             switch (gameState) {
 
-                case 0: DrawBackground();
+                case (int)state.splash: DrawBackground();
                 break;
 
-                case 1: 
+                case (int)state.menu:
                     DrawBackground();
                     
                 break;
 
-                case 2:
+                case (int)state.play:
                     // Removal must come before drawing; doing it afterwards would stop the
                     // lightning from ever being shown.
                     foreach (Lightning l in removeLightning) {
@@ -184,7 +182,7 @@ namespace SquadHero {
 
                 // Pause draws the same scene as play plus the help overlay, but collects no drawn
                 // lightning, so strikes stay visible until play resumes.
-                case 3: DrawBackground();
+                case (int)state.pause: DrawBackground();
                     DrawSquad();
                     DrawBullets();
                     DrawEnemies();
@@ -197,7 +195,7 @@ namespace SquadHero {
                     break;
                     
                 // State.End
-                case 4: break;
+                case (int)state.end: break;
             }
 
             main.sprite_batch.End();
@@ -222,7 +220,7 @@ namespace SquadHero {
                     DrawPlayer(p);
                 }
                 // One step per tick for the whole squad, and none while paused.
-                if (timer == 0 && main.logic.gameState == 2) {
+                if (timer == 0 && main.logic.gameState == (int)state.play) {
                     player_animation = (player_animation >= 7) ? 0 : player_animation + 1;
                 }
             }  
@@ -318,7 +316,7 @@ namespace SquadHero {
 
                         Texture2D enTex = enemyTypeToTexture(en.type, en.anim_spot);
 
-                        if (timer == 0 && main.logic.gameState == 2) {
+                        if (timer == 0 && main.logic.gameState == (int)state.play) {
                             en.anim_spot++;
                         }
 

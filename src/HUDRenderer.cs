@@ -136,7 +136,7 @@ namespace SquadHero
             main.sprite_batch.Begin(SpriteSortMode.BackToFront, BlendState.AlphaBlend);
 
             // Draw Splash Screen 
-            if (main.logic.gameState == 0)
+            if (main.logic.gameState == (int)state.splash)
             {
                 int screenW = main.splash2D.Width;
                 int screenH = main.splash2D.Height;
@@ -149,7 +149,7 @@ namespace SquadHero
             }
 
             // Draw HUD stats (score, highscore, multiplier)
-            if (main.logic.gameState == 2 || main.logic.gameState == 3)
+            if (main.logic.gameState == (int)state.play || main.logic.gameState == (int)state.pause)
             {
                 // Score
                 String scoreString = "Score: " + score.ToString();
@@ -173,7 +173,7 @@ namespace SquadHero
             }
 
             // Draw Menu Title
-            if (main.logic.gameState == 1)
+            if (main.logic.gameState == (int)state.menu)
             {
                 int size = 400;
                 main.sprite_batch.Draw(
@@ -189,11 +189,11 @@ namespace SquadHero
             }
 
             // Draw GameState Specific Text (such as Pause, Gameover, etc.)
-            if (main.logic.gameState == 3)
+            if (main.logic.gameState == (int)state.pause)
             {
                 main.sprite_batch.DrawString(main.tips_font, exitString, exitPosn, Color.White);
             }
-            else if (main.logic.gameState == 4)
+            else if (main.logic.gameState == (int)state.end)
             {
 
                 String gameOverString = "GAME OVER";

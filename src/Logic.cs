@@ -33,7 +33,7 @@ namespace SquadHero
         private int screenW;
         private int screenH;
 
-        public int gameState = 0; // 0=splash 1=menu 2=run 3=pause 4=gameover
+        public int gameState = (int)state.splash; // 0=splash 1=menu 2=run 3=pause 4=gameover
 
         public Squad squad; // the squad object
         private List<Bullet> squad_bullets; // all bullets on screen from squad
@@ -121,7 +121,7 @@ namespace SquadHero
 
             // Every restart path puts the game back on the splash state; callers that want another
             // state assign gameState right after this call.
-            gameState = 0;
+            gameState = (int)state.splash;
 
             score = 0;
             multiplier = 1;
@@ -203,7 +203,7 @@ namespace SquadHero
 
                 switch (gameState)
                 {
-                    case 2: // run
+                    case (int)state.play:
 
                         if (msg == Utils.Yellow)
                         {
@@ -261,25 +261,25 @@ namespace SquadHero
                     {
                         switch (gameState)
                         {
-                            case 3: // pause
-                                gameState = 2;
+                            case (int)state.pause:
+                                gameState = (int)state.play;
                                 break;
-                            case 2: // run
-                                gameState = 3;
+                            case (int)state.play:
+                                gameState = (int)state.pause;
                                 break;
-                            case 4: // gameover
+                            case (int)state.end:
                                 background_music.Stop();
-                                // Initialize sets gameState to 0, so the assignment after it must
+                                // Initialize sets gameState to splash, so the assignment after it must
                                 // stay last or the game would fall back to the splash screen.
                                 Initialize();
-                                gameState = 1;
+                                gameState = (int)state.menu;
                                 break;
 
                         }
                         lastPauseTime = storedGameTime;
                     }
                 }
-                else if (gameState == 3)
+                else if (gameState == (int)state.pause)
                 {
                     // Orange restarts only from pause; in the run state the same message is a fire
                     // command.
@@ -287,29 +287,29 @@ namespace SquadHero
                     {
                         background_music.Stop();
                         Initialize(LANE_COUNT);
-                        gameState = 2;
+                        gameState = (int)state.play;
                     }
                 }
-                else if (gameState == 1)
+                else if (gameState == (int)state.menu)
                 {
                     // Menu choice of difficulty: Green gives 2 lanes, Red 3, Yellow 5.
                     if (msg == Utils.Green)
                     {
                         LANE_COUNT = 2;
                         Initialize();
-                        gameState = 2;
+                        gameState = (int)state.play;
                     }
                     if (msg == Utils.Red)
                     {
                         LANE_COUNT = 3;
                         Initialize();
-                        gameState = 2;
+                        gameState = (int)state.play;
                     }
                     if (msg == Utils.Yellow)
                     {
                         LANE_COUNT = 5;
                         Initialize();
-                        gameState = 2;
+                        gameState = (int)state.play;
                     }
                 }
 
@@ -319,17 +319,17 @@ namespace SquadHero
                     {
                         switch (gameState)
                         {
-                            case 1: // menu
+                            case (int)state.menu:
                                 main.Exit();
                                 break;
-                            case 3: // pause
-                            case 4: // gameover
-                                gameState = 1;
+                            case (int)state.pause:
+                            case (int)state.end:
+                                gameState = (int)state.menu;
                                 break;
                             // Back in the run state pauses; in the splash state it also jumps to
                             // pause.
                             default: // any other case
-                                gameState = 3;
+                                gameState = (int)state.pause;
                                 break;
                         }
                         lastPauseTime = storedGameTime;
@@ -356,7 +356,7 @@ namespace SquadHero
                 {
                     // Firing needs the run state, a ship that is not switching lanes, and
                     // FIRE_DELAY ms since that colour last fired.
-                    if ((firedPlayers[j].Equals(p.type)) && storedGameTime >= lastFireTimes[p.type] + FIRE_DELAY && !(p.traveling) && gameState == 2)
+                    if ((firedPlayers[j].Equals(p.type)) && storedGameTime >= lastFireTimes[p.type] + FIRE_DELAY && !(p.traveling) && gameState == (int)state.play)
                     {
                         squad_bullets.Add(new Bullet(gun_barrel, bullet2D.Width, bullet2D.Height, p.type, screenW));
                         firedPlayers.RemoveAt(j); // removes the message so we don't list the same instruction for each player in the update
@@ -536,7 +536,7 @@ namespace SquadHero
                 if (s.posn.X <= 0)
                 {
                     enemies.Remove(s);
-                    gameState = 4; // GAME OVER
+                    gameState = (int)state.end;
                 }
 
             }
@@ -601,7 +601,7 @@ namespace SquadHero
             {
                 if (p.health <= 0)
                 {
-                    gameState = 4;
+                    gameState = (int)state.end;
                 }
             }
         }
@@ -611,21 +611,21 @@ namespace SquadHero
             storedGameTime = gameTime.TotalGameTime.TotalMilliseconds;
 
             // start game after timeout
-            if (storedGameTime > 5000 && gameState == 0)
+            if (storedGameTime > 5000 && gameState == (int)state.splash)
             {
-                gameState = 1;
+                gameState = (int)state.menu;
             }
 
             // logic for different game states
             switch (gameState)
             {
-                case 0: // splash
+                case (int)state.splash:
                     MoveBackground();
                     break;
-                case 1: // menu
+                case (int)state.menu:
                     MoveBackground();
                     break;
-                case 2: // running
+                case (int)state.play:
 
                     RunSquadCollision(enemies);
                     RunBulletCollision(squad_bullets, enemies);
@@ -685,7 +685,7 @@ namespace SquadHero
 
 
                     break;
-                case 4: // game over
+                case (int)state.end:
                     // While the game is over the enemy list is cleared every update, and the
                     // renderer is sent the empty list.
                     enemies = new List<Enemy>();

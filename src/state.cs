@@ -3,8 +3,8 @@ namespace SquadHero
     enum state 
     {
         /// <summary>
-        /// GameRenderer compares the integer values, so reordering these changes what gets drawn
-        /// for each state.
+        /// Logic keeps the game state as the int value of these (gameState), and the renderers
+        /// compare that int with them.
         /// </summary>
         splash, menu, play, pause, end
     };
