@@ -147,8 +147,9 @@ namespace SquadHero
 		/// <returns>Return code</returns>
 		public int TakeHit(Collidable col, int damage)
 		{
-			// Return codes: 0 killed by a matching bullet, 2 shield added, 1 otherwise.
-			int retCode = 1;
+			// Return codes: increase when killed by a matching bullet, reset when a shield is added,
+			// same otherwise.
+			int retCode = (int)streak_state.same;
 
 			if (col is Enemy)
 			{
@@ -180,18 +181,18 @@ namespace SquadHero
 							health = 0;
 							hit = HIT_LENGTH;
 							shot = true;
-							retCode = 0;
+							retCode = (int)streak_state.increase;
 							React();
 						}
 						else
 						{
 							shields.Add(bullet.type);
-							retCode = 2;
+							retCode = (int)streak_state.reset;
 						}
 					}
 					else if (ShieldDecider(bullet))
 					{
-						retCode = 2;	
+						retCode = (int)streak_state.reset;	
 					}
 				
 					bulletCollisions.Add(bullet);

@@ -499,16 +499,16 @@ namespace SquadHero
                     {
                         if (isInSameLane)
                         {
-                            // TakeHit result 0 raises the multiplier by one and 2 resets it; any
-                            // other result leaves it unchanged. The bullet is always consumed by
+                            // TakeHit result increase raises the multiplier by one and reset resets
+                            // it; same leaves it unchanged. The bullet is always consumed by
                             // the first enemy it hits, and the next bullet takes its index.
                             result = s.TakeHit(b, 50);
                             switch (result)
                             {
-                                case 0: // normal case
+                                case (int)streak_state.increase: // normal case
                                     multiplier += 1;
                                     break;
-                                case 2: // killed by wrong color
+                                case (int)streak_state.reset: // shielded by a wrong color
                                     ResetMultiplier();
                                     break;
                             }
