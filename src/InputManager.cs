@@ -38,55 +38,55 @@ namespace SquadHero
 
 			if (padState.IsConnected)
 			{
-				// Codes are shared with the keyboard mapping: 0-3 fire colours, 4 shoulder, 5/6
-				// lane up/down, 9 start, 10 back. Codes 7 and 8 are never produced here.
+				// Codes are shared with the keyboard mapping; whammy and pitch are never produced
+				// here.
 				List<int> button_history = new List<int>();
 				// Always passed empty; no input here pushes onto it.
 				Stack<float> special_button_history = new Stack<float>();
 
 				if (padState.Buttons.A == ButtonState.Pressed)
 				{
-					button_history.Add(0);
+					button_history.Add(Utils.Green);
 				}
 
 				if (padState.Buttons.B == ButtonState.Pressed)
 				{
-					button_history.Add(1);
+					button_history.Add(Utils.Red);
 				}
 
 				if (padState.Buttons.Y == ButtonState.Pressed)
 				{
-					button_history.Add(2);
+					button_history.Add(Utils.Yellow);
 				}
 
 				if (padState.Buttons.X == ButtonState.Pressed)
 				{
-					button_history.Add(3);
+					button_history.Add(Utils.Blue);
 				}
 
 				if (padState.Buttons.LeftShoulder == ButtonState.Pressed)
 				{
-					button_history.Add(4);
+					button_history.Add(Utils.Orange);
 				}
 
 				if (padState.DPad.Up == ButtonState.Pressed)
 				{
-					button_history.Add(5);
+					button_history.Add(Utils.Up);
 				}
 
 				if (padState.DPad.Down == ButtonState.Pressed)
 				{
-					button_history.Add(6);
+					button_history.Add(Utils.Down);
 				}
 
 				if (padState.Buttons.Start == ButtonState.Pressed)
 				{
-					button_history.Add(9);
+					button_history.Add(Utils.Start);
 				}
 
 				if (padState.Buttons.Back == ButtonState.Pressed)
 				{
-					button_history.Add(10);
+					button_history.Add(Utils.Back);
 				}
 
 				// Sent only when a pad is connected, so a disconnected pad sends no message at all
@@ -108,47 +108,47 @@ namespace SquadHero
 			   {
 					if (key == Keys.A) 
 					{
-						button_history.Add(0);
+						button_history.Add(Utils.Green);
 					}
 
 					if (key == Keys.S)
 					{
-						button_history.Add(1);
+						button_history.Add(Utils.Red);
 					}
 
 					if (key == Keys.D)
 					{
-						button_history.Add(2);
+						button_history.Add(Utils.Yellow);
 					}
 
 					if (key == Keys.F)
 					{
-						button_history.Add(3);
+						button_history.Add(Utils.Blue);
 					}
 
 					if (key == Keys.G)
 					{
-						button_history.Add(4);
+						button_history.Add(Utils.Orange);
 					}
 
 					if (key == Keys.Up)
 					{
-						button_history.Add(5);
+						button_history.Add(Utils.Up);
 					}
 
 					if (key == Keys.Down)
 					{
-						button_history.Add(6);
+						button_history.Add(Utils.Down);
 					}
 
 					if (key == Keys.Enter)
 					{
-						button_history.Add(9);
+						button_history.Add(Utils.Start);
 					}
 
 					if (key == Keys.Escape)
 					{
-						button_history.Add(10);
+						button_history.Add(Utils.Back);
 					}
 			   }
 
