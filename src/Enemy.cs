@@ -295,15 +295,15 @@ namespace SquadHero
 			// Every case is empty, so a reaction currently has no effect.
 			switch (prv_type)
 			{
-					case 0:
+					case Utils.Green:
 						break;
-					case 1:
+					case Utils.Red:
 						break;
-					case 2:
+					case Utils.Yellow:
 						break;
-					case 3:
+					case Utils.Blue:
 						break;
-					case 4:
+					case Utils.Orange:
 						break;
 			}
 		}

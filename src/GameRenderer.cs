@@ -350,48 +350,48 @@ namespace SquadHero {
 
         private String typeToString(int type) {
             String typename = "";
-            if (type == 0) { typename = "green"; }
-            if (type == 1) { typename = "red"; }
-            if (type == 2) { typename = "yellow"; }
-            if (type == 3) { typename = "blue"; }
-            if (type == 4) { typename = "orange"; }
+            if (type == Utils.Green) { typename = "green"; }
+            if (type == Utils.Red) { typename = "red"; }
+            if (type == Utils.Yellow) { typename = "yellow"; }
+            if (type == Utils.Blue) { typename = "blue"; }
+            if (type == Utils.Orange) { typename = "orange"; }
             return typename;
         }
 
         private Texture2D playerTypeToTexture(int type) {
             // Any type outside 0..4 gets the neutral ship frames.
             Texture2D tex = ship2D[player_animation];
-            if (type == 0) { tex = greenship2D[player_animation]; }
-            if (type == 1) { tex = redship2D[player_animation];}
-            if (type == 2) { tex = yellowship2D[player_animation];}
-            if (type == 3) { tex = blueship2D[player_animation];}
-            if (type == 4) { tex = orangeship2D[player_animation];}
+            if (type == Utils.Green) { tex = greenship2D[player_animation]; }
+            if (type == Utils.Red) { tex = redship2D[player_animation];}
+            if (type == Utils.Yellow) { tex = yellowship2D[player_animation];}
+            if (type == Utils.Blue) { tex = blueship2D[player_animation];}
+            if (type == Utils.Orange) { tex = orangeship2D[player_animation];}
             return tex;
         }
 
         private Texture2D enemyTypeToTexture(int type, int anim_spot) {
             // Any type outside 0..4 is drawn as green.
             Texture2D tex = greenenemy2D[anim_spot];
-            if (type == 0) { tex = greenenemy2D[anim_spot];}
-            if (type == 1) { tex = redenemy2D[anim_spot];}
-            if (type == 2) { tex = yellowenemy2D[anim_spot];}
-            if (type == 3) { tex = blueenemy2D[anim_spot];}
-            if (type == 4) { tex = orangeenemy2D[anim_spot];}
+            if (type == Utils.Green) { tex = greenenemy2D[anim_spot];}
+            if (type == Utils.Red) { tex = redenemy2D[anim_spot];}
+            if (type == Utils.Yellow) { tex = yellowenemy2D[anim_spot];}
+            if (type == Utils.Blue) { tex = blueenemy2D[anim_spot];}
+            if (type == Utils.Orange) { tex = orangeenemy2D[anim_spot];}
             return tex;
         }
 
         private Texture2D getEnemyShieldTexture(int shield) {
             // A shield value outside 0..4 is drawn green.
             Texture2D tex = enShield2D_green;
-            if (shield == 0) {
+            if (shield == Utils.Green) {
                 tex = enShield2D_green;
-            } else if (shield == 1) {
+            } else if (shield == Utils.Red) {
                 tex = enShield2D_red;
-            } else if (shield == 2) {
+            } else if (shield == Utils.Yellow) {
                 tex = enShield2D_yellow;
-            } else if (shield == 3) {
+            } else if (shield == Utils.Blue) {
                 tex = enShield2D_blue;
-            } else if (shield == 4) {
+            } else if (shield == Utils.Orange) {
                 tex = enShield2D_orange;
             }
             return tex;

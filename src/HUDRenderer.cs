@@ -76,7 +76,7 @@ namespace SquadHero
             rowWhite = main.rowWhite;
             // Order must match Utils.WidgetEnum indices, since DrawWidgets indexes both with the
             // same i.
-            widgetTextures = new Texture2D[6] { radiusColor, radiusWhite, columnColor, columnWhite, rowColor, rowWhite };
+            widgetTextures = new Texture2D[(int)Utils.WidgetEnum.LENGTH] { radiusColor, radiusWhite, columnColor, columnWhite, rowColor, rowWhite };
         }
 
         public override void Initialize()
@@ -183,9 +183,9 @@ namespace SquadHero
                     );
                 main.sprite_batch.DrawString(main.title_font, titleString, titlePosn, Color.White);
                 main.sprite_batch.DrawString(main.western_font, revolverString, revolverPosn, Color.White);
-                main.sprite_batch.DrawString(main.tips_font, rookieString, rookiePosn, Utils.typeToColor(0));
-                main.sprite_batch.DrawString(main.tips_font, leaderString, leaderPosn, Utils.typeToColor(1));
-                main.sprite_batch.DrawString(main.tips_font, heroString, heroPosn, Utils.typeToColor(2));
+                main.sprite_batch.DrawString(main.tips_font, rookieString, rookiePosn, Utils.typeToColor(Utils.Green));
+                main.sprite_batch.DrawString(main.tips_font, leaderString, leaderPosn, Utils.typeToColor(Utils.Red));
+                main.sprite_batch.DrawString(main.tips_font, heroString, heroPosn, Utils.typeToColor(Utils.Yellow));
             }
 
             // Draw GameState Specific Text (such as Pause, Gameover, etc.)

@@ -4,7 +4,7 @@ namespace SquadHero
 {
 	public static class Utils
 	{
-		//Button codes sent by InputManager, taken from the controller enum
+		//Colour types and button codes sent by InputManager, taken from the controller enum
 		public const int Green = (int)controller.green;
 		public const int Red = (int)controller.red;
 		public const int Yellow = (int)controller.yellow;
@@ -28,23 +28,23 @@ namespace SquadHero
 		{
 			// Types outside 0-4 fall back to white.
 			Color returnValue = Color.White;
-			if (type == 0)
+			if (type == Green)
 			{
 				returnValue = new Color(51, 153, 102);
 			}
-			else if (type == 1)
+			else if (type == Red)
 			{
 				returnValue = new Color(240, 73, 65);
 			}
-			else if (type == 2)
+			else if (type == Yellow)
 			{
 				returnValue = new Color(241, 239, 145);
 			}
-			else if (type == 3)
+			else if (type == Blue)
 			{
 				returnValue = new Color(0, 120, 180);
 			}
-			else if (type == 4)
+			else if (type == Orange)
 			{
 				returnValue = new Color(255, 153, 102);
 			}
