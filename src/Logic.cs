@@ -382,7 +382,7 @@ namespace SquadHero
         }
 
         // lane and position relationship
-        public static int LaneToDisplacemnt(int lane, int size)
+        public static int LaneToDisplacement(int lane, int size)
         {
             // Centre lane sits furthest right: with 5 lanes, lane 2 gives 120, and lanes 0 and 4
             // give 120 - 2*35 = 50, forming a chevron.

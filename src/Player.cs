@@ -142,7 +142,7 @@ namespace SquadHero
 				dest_lane = lane - 1;
 			}
 			// Only sets the target; lane stays unchanged until SetLane commits dest_lane.
-			destination = new Vector2(Logic.LaneToDisplacemnt(dest_lane, size), Logic.LaneToPosn(dest_lane));
+			destination = new Vector2(Logic.LaneToDisplacement(dest_lane, size), Logic.LaneToPosn(dest_lane));
 
 		}
 		
@@ -157,7 +157,7 @@ namespace SquadHero
 			// Wraps to lane 0 past the last lane, e.g. lane 3 with size 4 gives 0. Size must be
 			// positive or the modulo throws.
 			this.dest_lane= (lane + 1) % size;
-			this.destination = new Vector2(Logic.LaneToDisplacemnt(dest_lane, size), Logic.LaneToPosn(dest_lane));
+			this.destination = new Vector2(Logic.LaneToDisplacement(dest_lane, size), Logic.LaneToPosn(dest_lane));
 			
 		}
 
@@ -170,7 +170,7 @@ namespace SquadHero
 			// Snaps to the exact lane position to drop any error left by the tween, and ends
 			// travel.
 			this.lane = dest_lane;
-			Move(Logic.LaneToDisplacemnt(dest_lane, size), Logic.LaneToPosn(lane));
+			Move(Logic.LaneToDisplacement(dest_lane, size), Logic.LaneToPosn(lane));
 			this.traveling = false;
 	    }
 

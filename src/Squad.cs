@@ -55,7 +55,7 @@ namespace SquadHero
             {
                 // Ship i starts in lane i and has type i, so ship colours map to lanes at the
                 // start.
-                formation[i] = new Player(i, new Vector2(Logic.LaneToDisplacemnt(i, size), Logic.LaneToPosn(i)), i, width, height);
+                formation[i] = new Player(i, new Vector2(Logic.LaneToDisplacement(i, size), Logic.LaneToPosn(i)), i, width, height);
             }
 
         }

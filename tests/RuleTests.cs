@@ -154,7 +154,7 @@ namespace SquadHero.Tests
 
             squad.Lerp(1201);
             Assert.Equal(new[] { 1, 2, 0 }, squad.formation.Select(p => p.lane));
-            Assert.Equal(new Vector2(Logic.LaneToDisplacemnt(0, 3), Logic.LaneToPosn(0)), last.posn);
+            Assert.Equal(new Vector2(Logic.LaneToDisplacement(0, 3), Logic.LaneToPosn(0)), last.posn);
             Assert.False(squad.rotating || last.traveling);
 
             last.SetDestUp(3);
@@ -169,9 +169,9 @@ namespace SquadHero.Tests
             Assert.Equal(100, Logic.LaneToPosn(0));
             Assert.Equal(452, Logic.LaneToPosn(2));
             Assert.Equal(2f, Logic.PosnToLane(new Vector2(0, 452)));
-            Assert.Equal(120, Logic.LaneToDisplacemnt(2, 5));
-            Assert.Equal(50, Logic.LaneToDisplacemnt(4, 5));
-            Assert.Equal(85, Logic.LaneToDisplacemnt(0, 3));
+            Assert.Equal(120, Logic.LaneToDisplacement(2, 5));
+            Assert.Equal(50, Logic.LaneToDisplacement(4, 5));
+            Assert.Equal(85, Logic.LaneToDisplacement(0, 3));
         }
 
         [Fact]
