@@ -90,9 +90,9 @@ namespace SquadHero
 				{
 					foreach (Enemy cur in enemies)
 					{
-						int rowRadius = 35;
+						int columnRadius = 35;
 						//Determining coordinates to kill
-						bool columnSame = (targeted.posn.X <= cur.posn.X + rowRadius && targeted.posn.X >= cur.posn.X - rowRadius);
+						bool columnSame = (targeted.posn.X <= cur.posn.X + columnRadius && targeted.posn.X >= cur.posn.X - columnRadius);
 						bool rowSame = (targeted.lane == cur.lane);
 
 						if (cur.health > 0 && cur.type == targeted.type && !targeted.Equals(cur))
@@ -162,17 +162,17 @@ namespace SquadHero
 						//Determining coordinates to kill
 						bool columnSame = (targeted.posn.X <= cur.posn.X + 35 && targeted.posn.X >= cur.posn.X - 35);
 						bool rowSame = (targeted.lane == cur.lane);
-						float distanceSameType = Vector2.Distance(targeted.posn, cur.posn);
+						float distance = Vector2.Distance(targeted.posn, cur.posn);
 					
 						// kill enemies of the same type on the screen!
 						if (radius_color && (targeted.type == cur.type)) {
 							// Strict less-than: an enemy exactly 150 px away survives.
-							if (cur.health > 0 && distanceSameType < radius_range) {
+							if (cur.health > 0 && distance < radius_range) {
 								cur.health = 0;
 							}
 						// bomb, kills all enemies radially!
 						}else if (!radius_color){
-							if (cur.health > 0 && distanceSameType < radius_range) {
+							if (cur.health > 0 && distance < radius_range) {
 									cur.health = 0;
 							}
 						}

@@ -134,7 +134,7 @@ namespace SquadHero {
 
             List<Explosion> enExplosions = main.logic.explosions;
             List<Explosion> enRadialExplosions = main.logic.radialExplosions;
-            List<Lightning> Lights = main.logic.lightningCols;
+            List<Lightning> Columns = main.logic.lightningCols;
             List<Lightning> Rows = main.logic.lightningRows;
 
             int gameState = main.logic.gameState;
@@ -175,7 +175,7 @@ namespace SquadHero {
 
                     Explode(enExplosions);
                     Explode(enRadialExplosions);
-                    LightItUp(Lights, false);
+                    LightItUp(Columns, false);
                     LightItUp(Rows, true);
                     
                     break;
@@ -190,7 +190,7 @@ namespace SquadHero {
 
                     Explode(enExplosions);
                     Explode(enRadialExplosions);
-                    LightItUp(Lights, false);
+                    LightItUp(Columns, false);
                     LightItUp(Rows, true);
                     break;
                     
@@ -329,9 +329,9 @@ namespace SquadHero {
                         for (int j = 0; j < en.shields.Count; j++) {
                             // Each extra shield layer is drawn 6 pixels further left, so the stack
                             // fans out from the enemy's front.
-                            int height = j * 6;
+                            int offset = j * 6;
 
-                            Vector2 shield_pos = new Vector2(en.posn.X - height, en.posn.Y);
+                            Vector2 shield_pos = new Vector2(en.posn.X - offset, en.posn.Y);
                             Texture2D shield = getEnemyShieldTexture(en.shields[j]);
                             main.sprite_batch.Draw(shield, shield_pos, Color.White);
                         }

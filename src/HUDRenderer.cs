@@ -138,11 +138,11 @@ namespace SquadHero
             // Draw Splash Screen 
             if (main.logic.gameState == (int)state.splash)
             {
-                int screenW = main.splash2D.Width;
-                int screenH = main.splash2D.Height;
+                int splashW = main.splash2D.Width;
+                int splashH = main.splash2D.Height;
                 main.sprite_batch.Draw(
                     main.splash2D,
-                    new Rectangle(base.GraphicsDevice.Viewport.Width / 2 - screenW / 2, base.GraphicsDevice.Viewport.Height / 2 - screenH / 2, screenW, screenH),
+                    new Rectangle(base.GraphicsDevice.Viewport.Width / 2 - splashW / 2, base.GraphicsDevice.Viewport.Height / 2 - splashH / 2, splashW, splashH),
                     Color.White
                     );
 

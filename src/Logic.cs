@@ -24,7 +24,7 @@ namespace SquadHero
         /// lane_unit and the squad size all follow it.
         /// </summary>
         int LANE_COUNT = 5;
-        int MAX_KILLS_FOR_POWERUP_SOUND = 70;
+        int MAX_MULTIPLIER_FOR_POWERUP_SOUND = 70;
 
         private ApplicationLayer main;
         private MessageManager msg_manager;
@@ -569,7 +569,7 @@ namespace SquadHero
                     }
                     explosions.Add(new Explosion(s.posn, 0, false, 0));
                     // Powerup sound plays at multipliers 10, 20 ... 70.
-                    if (multiplier % 10 == 0 && multiplier <= MAX_KILLS_FOR_POWERUP_SOUND)
+                    if (multiplier % 10 == 0 && multiplier <= MAX_MULTIPLIER_FOR_POWERUP_SOUND)
                     {
                         main.powerup_sound.Play();
                     }
