@@ -825,16 +825,14 @@ namespace SquadHero
         {
             // Files 01 through images fill slots 0 through images-1. For example, 9 loads
             // GrayShip001 to GrayShip009 into slots 0 to 8.
-            Texture2D[] temp = new Texture2D[images];
+            Texture2D[] frames = new Texture2D[images];
             for (int i = 1; i <= images; i++)
             {
-                //the hopefully functional C# alternative to using stringstream for to_str method......
-                string new_path = i.ToString("D2");
                 // Content.Load throws if a numbered file is missing, so every index in the range
                 // must exist on disk.
-                temp[i-1] = Content.Load<Texture2D>(path + new_path);
+                frames[i-1] = Content.Load<Texture2D>(path + i.ToString("D2"));
             }
-            return temp;
+            return frames;
         }
 
         /// <summary>

@@ -137,10 +137,8 @@ namespace SquadHero {
             List<Lightning> Columns = main.logic.lightningCols;
             List<Lightning> Rows = main.logic.lightningRows;
 
-            int gameState = main.logic.gameState;
-
             // State.Splash or State.Menu: background only
-            switch (gameState) {
+            switch (main.logic.gameState) {
 
                 case (int)state.splash: DrawBackground();
                 break;

@@ -98,8 +98,7 @@ namespace SquadHero
 		public void CheckKeyState(GameTime gameTime)
 		{
 			   KeyboardState keyState = Keyboard.GetState();
-			   Keys[] pressedKeys;
-			   pressedKeys = keyState.GetPressedKeys();
+			   Keys[] pressedKeys = keyState.GetPressedKeys();
 			   // Several held keys give several codes in one list, in the order GetPressedKeys
 			   // returns them.
 			   List<int> button_history = new List<int>();
