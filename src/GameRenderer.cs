@@ -20,7 +20,7 @@ namespace SquadHero {
 
         // Logic components
         private Squad squad; // From main.logic.squad
-        private List<Bullet> player_bullets; // From main.logic.player_bullets
+        private List<Bullet> player_bullets; // From main.logic.squad_bullets
         /// <summary>
         /// Shared frame index for every player ship, kept in 0..7, so it cycles through the first
         /// eight frames of the ship arrays.
