@@ -175,10 +175,7 @@ namespace SquadHero
             {
                 background_music.Stop();
             }
-            if (background_music != null)
-            {
-                background_music.Dispose();
-            }
+            background_music?.Dispose();
             background_music = main.background_music.CreateInstance();
             background_music.IsLooped = true;
             background_music.Play();
